@@ -1,3 +1,4 @@
+using G = GameSettings;
 using System.Collections.Generic;
 using UnityEngine;
 

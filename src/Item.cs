@@ -1,3 +1,4 @@
+using G = GameSettings;
 using UnityEngine;
 
 public class Item : MonoBehaviour {
