@@ -87,8 +87,9 @@ namespace UnityEngine
                 Vector3 toCentre = c.transform.position - origin;
                 float along = Vector3.Dot(toCentre, direction);
                 float r2 = c.radius * c.radius;
-                float miss2 = toCentre.magnitude * toCentre.magnitude - along * along;
-                if (toCentre.magnitude <= c.radius || miss2 > r2)
+                float centre2 = Vector3.Dot(toCentre, toCentre);
+                float miss2 = centre2 - along * along;
+                if (centre2 <= r2 || miss2 > r2)
                     continue;
                 float enter = along - MathF.Sqrt(r2 - miss2);
                 if (enter >= 0f && enter <= maxDistance && (!hitInfo.transform || enter < hitInfo.distance))
@@ -104,8 +105,10 @@ namespace UnityEngine
             foreach (var body in Engine.Active<Rigidbody>().ToList())
             {
                 var own = body.GetComponent<SphereCollider>();
+                if (!own)
+                    continue;
                 foreach (var other in colliders)
-                    if (own && other != own && Vector3.Distance(own.transform.position, other.transform.position) < own.radius + other.radius)
+                    if (other != own && Vector3.Distance(own.transform.position, other.transform.position) < own.radius + other.radius)
                         foreach (var b in body.gameObject.components.OfType<MonoBehaviour>().ToList())
                             Engine.Send(b, "OnCollisionStay", new Collision { transform = other.transform });
             }
