@@ -90,7 +90,7 @@ public class GUIMenu : MonoBehaviour {
 
             // Joystick index i maps to player slot i. Computer players never get an active gamepad
             // toggle.
-            for (int i = 0;i < gamepadList.Count;i++) {
+            for (int i = 0;i < gamepadList.Count && i < gamepad.Length;i++) {
                 if (G.playerType[i] != G.PLAYER_TYPE.IA) {
                     gamepad[i].interactable = true;
                 } else {
@@ -193,10 +193,9 @@ public class GUIMenu : MonoBehaviour {
             G.playerGamepad[n] = -1;
         }
 
-        // Stores the current dropdown value before UpdateControl rebuilds the options for the new
-        // mode.
-        DropControl(n);          
+        // Stores the new mode's dropdown value once UpdateControl has rebuilt the options for it.
         UpdateControl(n);
+        DropControl(n);          
     }
 
     public void ButtonColor(int n) {

@@ -125,7 +125,7 @@ public static class GameSettings
     {
         if (File.Exists(matchSettingsFile))
         {
-            StreamReader sr = new StreamReader(matchSettingsFile);
+            using StreamReader sr = new StreamReader(matchSettingsFile);
             numberOfPlayers = int.Parse(sr.ReadLine());
             if (numberOfPlayers < minOfPlayers) numberOfPlayers = minOfPlayers;
             if (numberOfPlayers > maxOfPlayers) numberOfPlayers = maxOfPlayers;

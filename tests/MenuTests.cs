@@ -44,6 +44,10 @@ public class MenuTests : HostTest
         Assert.Contains("gamepad on, control PadA [PadB]", Run("show"));
         Run("set gamepad 0 off");
         Assert.Equal(-1, GameSettings.playerGamepad[0]);
+        Run("set control 1 2", "set gamepad 1 on");
+        Assert.Equal(0, GameSettings.playerGamepad[1]);
+        Run("set gamepad 1 off");
+        Assert.Equal((-1, 2), (GameSettings.playerGamepad[1], GameSettings.playerKeyboard[1]));
     }
 
     [Fact]
@@ -58,6 +62,8 @@ public class MenuTests : HostTest
         Assert.False(menu.gamepad[1].interactable);
         Run("set type 1 0");
         Assert.True(menu.controls[1].interactable && menu.gamepad[1].interactable);
+        Assert.Equal("", Run("pads P1 P2 P3 P4 P5", "frames 1"));
+        Assert.True(menu.gamepad[3].interactable);
     }
 
     [Fact]
