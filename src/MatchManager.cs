@@ -108,11 +108,17 @@ public class MatchManager : MonoBehaviour
         }
 
         // The most healthy docks wins; on a tie the lower player number.
-        int winner = 0;
+        int winner = 0, best = HealthyDocks(0);
         for (int i = 1; i < players.Count; i++)
-            if (HealthyDocks(i) > HealthyDocks(winner))
+        {
+            int healthy = HealthyDocks(i);
+            if (healthy > best)
+            {
                 winner = i;
-        if (HealthyDocks(winner) == GameSettings.numberOfDocks || (timed && timeLeft <= 0))
+                best = healthy;
+            }
+        }
+        if (best == GameSettings.numberOfDocks || (timed && timeLeft <= 0))
             End(winner);
     }
 
