@@ -134,7 +134,6 @@ public class Doctor : MonoBehaviour
                 {
                     itemCatched = it;
                     it.gameObject.SetActive(true);
-                    itemCatched = it;
                 }
             }
             // Carrying slows the doctor to 75%, e.g. 10 to 7.5; every path that clears itemCatched
@@ -191,7 +190,6 @@ public class Doctor : MonoBehaviour
                 {
                     itemCatched = it;
                     it.gameObject.SetActive(true);
-                    itemCatched = it;
                 }
             }
             navAgent.speed = moveSpeed*0.75f;
