@@ -82,8 +82,7 @@ public class GUIMenu : MonoBehaviour {
     void CheckForGamepads() {
         gamepadList.Clear();
 
-        var temp = Input.GetJoystickNames();
-        gamepadList = new List<string>(temp);
+        gamepadList = new List<string>(Input.GetJoystickNames());
 
         if (gamepadList.Count > 0) {
             print(gamepadList.Count);
