@@ -31,9 +31,9 @@ public class Deck : MonoBehaviour
     /// <summary>
     /// Returned cards go to the back and are drawn only after the cards already waiting.
     /// </summary>
-    public void Put(string t)
+    public void Put(string card)
     {
-        deck.Add(t);
+        deck.Add(card);
     }
 
     /// <summary>

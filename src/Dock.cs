@@ -54,19 +54,19 @@ public class Dock : MonoBehaviour
     {
 
     }
-    public bool PutItem(Item _t)
+    public bool PutItem(Item _item)
     {
         // A MULTI card fits any slot; any other card needs the slot's exact colour.
-        if (_t.color == color || _t.color == GameSettings.ITEM_COLOR.MULTI)
+        if (_item.color == color || _item.color == GameSettings.ITEM_COLOR.MULTI)
         {
-            switch (_t.type)
+            switch (_item.type)
             {
                 case GameSettings.ITEM_TYPE.ORGAN:
                     if(state == STATE.VOID)
                     {
                         state = STATE.HEALTHY;
                         organ.SetActive(true);
-                        itemOrgan = _t;
+                        itemOrgan = _item;
                         snd.PlayOneShot(sndPlaced);
                         return true;
                     }
@@ -82,7 +82,7 @@ public class Dock : MonoBehaviour
                         // The card name is rebuilt from enums, e.g. MEDICINE + RED gives
                         // "MEDICINERED", matching Deck.Generate.
                         deck.Put(itemMedicine.type.ToString()+ itemMedicine.color.ToString());
-                        deck.Put(_t.type.ToString() + _t.color.ToString());
+                        deck.Put(_item.type.ToString() + _item.color.ToString());
                         return true;
                     }
                     if (state == STATE.HEALTHY)
@@ -90,7 +90,7 @@ public class Dock : MonoBehaviour
                         state = STATE.INFECTED;
                         FxPlay(fxInfected);
                         snd.PlayOneShot(sndInfected);
-                        itemVirus = _t;
+                        itemVirus = _item;
                         return true;
                     }
                     // A second virus destroys the organ, empties the slot and returns organ and
@@ -102,7 +102,7 @@ public class Dock : MonoBehaviour
                         FxStop(fxInfected);
                         FxPlay(fxDestroyed);
                         snd.PlayOneShot(sndDestroyed);
-                        deck.Put(_t.type.ToString() + _t.color.ToString());
+                        deck.Put(_item.type.ToString() + _item.color.ToString());
                         deck.Put(itemVirus.type.ToString() + itemVirus.color.ToString());
                         deck.Put(itemOrgan.type.ToString() + itemOrgan.color.ToString());
                         return true;
@@ -115,7 +115,7 @@ public class Dock : MonoBehaviour
                         FxStop(fxInfected);
                         snd.PlayOneShot(sndVaccined);
                         deck.Put(itemVirus.type.ToString() + itemVirus.color.ToString());
-                        deck.Put(_t.type.ToString() + _t.color.ToString());
+                        deck.Put(_item.type.ToString() + _item.color.ToString());
                         return true;
                     }
                     if (state == STATE.HEALTHY)
@@ -123,7 +123,7 @@ public class Dock : MonoBehaviour
                         state = STATE.VACCINTED;
                         FxPlay(fxVaccinated);
                         snd.PlayOneShot(sndVaccined);
-                        itemMedicine = _t;
+                        itemMedicine = _item;
                         return true;
                     }
                     // A second medicine makes the slot invulnerable. No case accepts any card
