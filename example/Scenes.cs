@@ -44,13 +44,13 @@ public static class Scenes
         menu.scenaries = arenas;
 
         Transform config = menu.menuConfig.transform;
-        menu.names = new InputField[4];
-        menu.gamepad = new Toggle[4];
-        menu.controls = new Dropdown[4];
-        menu.type = new Dropdown[4];
-        menu.colors = new Button[4];
-        menu.playersConfig = new GameObject[4];
-        for (int i = 0; i < 4; i++)
+        menu.names = new InputField[GameSettings.maxOfPlayers];
+        menu.gamepad = new Toggle[GameSettings.maxOfPlayers];
+        menu.controls = new Dropdown[GameSettings.maxOfPlayers];
+        menu.type = new Dropdown[GameSettings.maxOfPlayers];
+        menu.colors = new Button[GameSettings.maxOfPlayers];
+        menu.playersConfig = new GameObject[GameSettings.maxOfPlayers];
+        for (int i = 0; i < GameSettings.maxOfPlayers; i++)
         {
             int n = i;
             Transform row = Make("player " + n, config).transform;
@@ -91,10 +91,10 @@ public static class Scenes
         var camera = Make("camera", null, new Vector3(0, 15, -12)).AddComponent<CameraManager>();
         camera.cam = camera.transform;
 
-        for (int p = 0; p < 4; p++)
+        for (int p = 0; p < starts.Length; p++)
         {
             Doctor(p);
-            for (int c = 0; c < 4; c++)
+            for (int c = 0; c < GameSettings.numberOfDocks; c++)
                 Dock(p, (GameSettings.ITEM_COLOR)c, starts[p] + new Vector3(1.5f * c - 2.25f, 0, starts[p].z < 0 ? -2 : 2));
         }
         foreach (Vector3 position in spawners)
